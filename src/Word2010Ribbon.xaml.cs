@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using TransitionCommon;
-using TransitionCommon.Messages;
 using WordTransitionHelper;
 using Infusion.Silverlight.Controls.Ribbon;
 
