@@ -61,14 +61,13 @@ namespace WordTransitionHelper
 
                 using (IsolatedStorageFileStream isolatedStorageFileStream = new IsolatedStorageFileStream(oobFile, FileMode.Create, isolatedStorageFile))
                 {
+                    // The whole package is copied from its start, until a read returns nothing.
+                    ConfigManager.ResourceZIP.Stream.Position = 0;
                     do
                     {
-                        // The loop stops on the first read that is shorter than the buffer. The
-                        // stream is read from its current position, so bytes already consumed are
-                        // not copied.
                         _byteCount = ConfigManager.ResourceZIP.Stream.Read(_buffer, 0, _bufferSize);
                         isolatedStorageFileStream.Write(_buffer, 0, _byteCount);
-                    } while (_byteCount == _bufferSize);
+                    } while (_byteCount > 0);
                     isolatedStorageFileStream.Close();
                 }
             }
