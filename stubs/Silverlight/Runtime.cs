@@ -393,8 +393,12 @@ namespace System.IO.IsolatedStorage
 		private void Save()
 		{
 			using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-			using (StreamWriter w = new StreamWriter(store.OpenFile(FileName, FileMode.Create)))
-				foreach (KeyValuePair<string, object> v in values) w.WriteLine(v.Key + "\t" + v.Value);
+			{
+				if (values.Count == 0 && store.FileExists(FileName)) store.DeleteFile(FileName);
+				if (values.Count == 0) return;
+				using (StreamWriter w = new StreamWriter(store.OpenFile(FileName, FileMode.Create)))
+					foreach (KeyValuePair<string, object> v in values) w.WriteLine(v.Key + "\t" + v.Value);
+			}
 		}
 	}
 }
