@@ -44,7 +44,6 @@ namespace System.Windows.Controls
 		public Panel() { Children = new UIElementCollection(this); }
 
 		public UIElementCollection Children { get; }
-		public Brush Background { get; set; }
 
 		protected internal virtual void OnChildAdded(UIElement child) { }
 
@@ -71,8 +70,6 @@ namespace System.Windows.Controls
 	{
 		private UIElement child;
 
-		public Brush Background { get; set; }
-
 		public UIElement Child
 		{
 			get { return child; }
@@ -85,9 +82,6 @@ namespace System.Windows.Controls
 	public class Control : FrameworkElement
 	{
 		public FontFamily FontFamily { get; set; }
-		public double FontSize { get; set; }
-		public Brush Background { get; set; }
-		public Brush Foreground { get; set; }
 	}
 
 	public class ContentControl : Control
@@ -135,7 +129,6 @@ namespace System.Windows.Controls
 	public static class ToolTipService
 	{
 		public static void SetToolTip(DependencyObject element, object value) { element.Attached["ToolTipService.ToolTip"] = value; }
-		public static object GetToolTip(DependencyObject element) { return element.GetAttached("ToolTipService.ToolTip", null); }
 	}
 
 	public class TextBlock : FrameworkElement
@@ -143,9 +136,7 @@ namespace System.Windows.Controls
 		public InlineCollection Inlines { get; } = new InlineCollection();
 		public FontFamily FontFamily { get; set; }
 		public FontSource FontSource { get; set; }
-		public double FontSize { get; set; }
 		public TextWrapping TextWrapping { get; set; }
-		public Brush Foreground { get; set; }
 
 		/// <summary>The text of all runs; setting it leaves one run.</summary>
 		public string Text

@@ -295,8 +295,6 @@ namespace System.Windows.Shapes
 	public class Shape : FrameworkElement
 	{
 		public Media.Brush Fill { get; set; }
-		public Media.Brush Stroke { get; set; }
-		public double StrokeThickness { get; set; }
 	}
 
 	public class Rectangle : Shape { }

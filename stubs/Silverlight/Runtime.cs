@@ -33,11 +33,8 @@ namespace System.Windows
 
 	public delegate void CheckAndDownloadUpdateCompletedEventHandler(object sender, CheckAndDownloadUpdateCompletedEventArgs e);
 
-	public class CheckAndDownloadUpdateCompletedEventArgs : EventArgs
-	{
-		public bool UpdateAvailable { get { return false; } }
-		public Exception Error { get { return null; } }
-	}
+	/// <summary>There is no update server: no update is ever available.</summary>
+	public class CheckAndDownloadUpdateCompletedEventArgs : EventArgs { }
 
 	public class SilverlightHost
 	{
@@ -159,9 +156,8 @@ namespace System.Windows.Resources
 {
 	public class StreamResourceInfo
 	{
-		public StreamResourceInfo(Stream stream, string contentType) { Stream = stream; ContentType = contentType; }
+		public StreamResourceInfo(Stream stream, string contentType) { Stream = stream; }
 		public Stream Stream { get; }
-		public string ContentType { get; }
 	}
 }
 
@@ -263,19 +259,17 @@ namespace System.Windows.Threading
 		private int generation;
 
 		public TimeSpan Interval { get; set; }
-		public bool IsEnabled { get; private set; }
 		public event EventHandler Tick;
 
 		public void Start()
 		{
 			Stop();
-			IsEnabled = true;
 			Schedule(generation);
 		}
 
+		/// <summary>A tick already queued for an earlier start is dropped.</summary>
 		public void Stop()
 		{
-			IsEnabled = false;
 			generation++;
 		}
 
