@@ -32,7 +32,7 @@ namespace Silverlight
 			Application app = (Application)Activator.CreateInstance(appType);
 			app.Host.Source = source ?? new Uri(Path.Combine(Path.GetDirectoryName(appType.Assembly.Location), "ClientBin", appType.Assembly.GetName().Name + ".xap"));
 			app.IsRunningOutOfBrowser = outOfBrowser;
-			app.InstallState = outOfBrowser ? InstallState.Installed : InstallState.NotInstalled;
+			app.InstallState = outOfBrowser || File.Exists(app.InstalledMark) ? InstallState.Installed : InstallState.NotInstalled;
 			Dispatcher.Current.Post(TimeSpan.Zero, () => app.RaiseStartup(initParams));
 			return app;
 		}

@@ -73,9 +73,13 @@ namespace System.Windows
 		internal void RaiseStartup(IDictionary<string, string> initParams) { Startup?.Invoke(this, new StartupEventArgs(initParams)); }
 		internal void RaiseExit() { Exit?.Invoke(this, EventArgs.Empty); }
 
+		/// <summary>Where the plug-in keeps the install state from one start to the next: beside the application.</summary>
+		internal string InstalledMark { get { return Path.ChangeExtension(GetType().Assembly.Location, ".installed"); } }
+
 		internal void ChangeInstallState(InstallState state)
 		{
 			InstallState = state;
+			if (state == InstallState.Installed) File.WriteAllText(InstalledMark, ""); else File.Delete(InstalledMark);
 			InstallStateChanged?.Invoke(this, EventArgs.Empty);
 		}
 

@@ -154,6 +154,11 @@ namespace TransitionHelper.Tests
 					copy.CopyTo(bytes);
 					Assert.Equal(Host.Package, bytes.ToArray());
 				}
+				Host.Start();
+				Driver.Run(3000);
+				string again = Driver.Screen();
+				Assert.Contains("NavButton #btnInstall \"Uninstall\"", again);
+				Assert.Contains("NavButton #btnClose \"Close\"", again);
 				int logged = Driver.Log.Count;
 				Driver.Click("btnInstall");
 				Assert.Equal(new[] { "MessageBox: The guide is already installed." }, Host.LogSince(logged));
