@@ -95,7 +95,7 @@ namespace WordTransitionHelper
         {
             using (IsolatedStorageFile isolatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                isolatedStorageFile.DeleteFile(oobFile);
+                if (isolatedStorageFile.FileExists(oobFile)) isolatedStorageFile.DeleteFile(oobFile);
             }
         }
 
@@ -119,8 +119,8 @@ namespace WordTransitionHelper
 
             if (hasInitParam == false)
             {
-                // Uses the local copy only when running out of browser without a network; every
-                // other case loads from a URI.
+                // Uses the local copy when running out of browser without a network; every other
+                // case loads from a URI, unless none was ever stored.
                 if (Application.Current.IsRunningOutOfBrowser && !NetworkInterface.GetIsNetworkAvailable())
                 {
                     Stream stream = LoadFile();
@@ -141,10 +141,10 @@ namespace WordTransitionHelper
                     else
                     {
                         IsolatedStorageSettings appSettings = IsolatedStorageSettings.ApplicationSettings;
-                        // Throws if no URI was ever stored, for example on a first start with no
-                        // ResourceZIP parameter.
-                        string finalURL = appSettings["ResourceURI"].ToString();
-                        ConfigManager.LoadZIPResource(finalURL);
+                        // With no URI ever stored, as after an install from the package inside the
+                        // app, the installed copy is read.
+                        if (!appSettings.Contains("ResourceURI")) ConfigManager.ReadCompleted(LoadFile());
+                        else ConfigManager.LoadZIPResource(appSettings["ResourceURI"].ToString());
                     }
                 }
             }

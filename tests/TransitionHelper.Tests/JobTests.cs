@@ -154,6 +154,9 @@ namespace TransitionHelper.Tests
 					copy.CopyTo(bytes);
 					Assert.Equal(Host.Package, bytes.ToArray());
 				}
+				Host.Start(null, oob: true);
+				Driver.Run(3000);
+				Assert.Contains("#welcomeText \"Welcome", Driver.Screen());
 				Host.Start();
 				Driver.Run(3000);
 				string again = Driver.Screen();
