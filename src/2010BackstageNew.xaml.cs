@@ -32,10 +32,10 @@ namespace WordTransitionHelper
 
                 // The browse button gets a TextBlock built here so the shared font setup applies
                 // to its localized caption.
-                TextBlock button1c = new TextBlock();
-                FontManager.SetTextBlockFonts(button1c);
-                button1c.Text = LibraryStringManager.GetStringByName("NewButtonBrowse");
-                NewButtonBrowse.Content = button1c;
+                TextBlock NewButtonBrowse_TextBlock = new TextBlock();
+                FontManager.SetTextBlockFonts(NewButtonBrowse_TextBlock);
+                NewButtonBrowse_TextBlock.Text = LibraryStringManager.GetStringByName("NewButtonBrowse");
+                NewButtonBrowse.Content = NewButtonBrowse_TextBlock;
 
                 // Localizes the remaining named elements from the backstage XML, then applies
                 // ribbon metadata on top of it.
