@@ -26,7 +26,7 @@ namespace WordTransitionHelper
             HelpTitle.Text = LibraryStringManager.GetStringByName("HelpTitle");
             ToolsTitle.Text = LibraryStringManager.GetStringByName("ToolsTitle");
             string relativeUri = ConfigManager.GetXMLURI("2010RibbonBackstageHelp");
-            StreamResourceInfo sri = Application.GetResourceStream(ConfigManager.ResourceZIP as StreamResourceInfo, new Uri(relativeUri, UriKind.Relative));
+            StreamResourceInfo sri = Application.GetResourceStream(ConfigManager.ResourceZIP, new Uri(relativeUri, UriKind.Relative));
             // The package entry must exist; if it is missing, GetResourceStream yields no stream
             // and sri.Stream throws.
             base.Localize(sri.Stream);

@@ -59,7 +59,7 @@ namespace WordTransitionHelper
             // Reads the page layout from an entry in the downloaded resource package;
             // ConfigManager.ResourceZIP must be loaded before this runs.
             string relativeUri = ConfigManager.GetXMLURI("2010RibbonBackstageInfo");
-            StreamResourceInfo sri = Application.GetResourceStream(ConfigManager.ResourceZIP as StreamResourceInfo, new Uri(relativeUri, UriKind.Relative));
+            StreamResourceInfo sri = Application.GetResourceStream(ConfigManager.ResourceZIP, new Uri(relativeUri, UriKind.Relative));
             base.Localize(sri.Stream);
             base.ApplyRibbonMetaData();
         }

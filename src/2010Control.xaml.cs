@@ -39,7 +39,7 @@ namespace WordTransitionHelper
         public override void Localize(string lang)
         {
             string relativeUri = ConfigManager.GetXMLURI("2010Ribbon");
-            StreamResourceInfo sri = Application.GetResourceStream(ConfigManager.ResourceZIP as StreamResourceInfo, new Uri(relativeUri, UriKind.Relative));
+            StreamResourceInfo sri = Application.GetResourceStream(ConfigManager.ResourceZIP, new Uri(relativeUri, UriKind.Relative));
             base.Localize(sri.Stream);
             // Applied on every Localize, so a change to IsRibbonHitTestVisible only takes effect
             // on the next call.
