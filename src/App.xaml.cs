@@ -85,9 +85,7 @@ namespace WordTransitionHelper
             {
                 // The stream is returned open and the caller owns it. OpenOrCreate gives an empty
                 // file if the package was never saved.
-                IsolatedStorageFileStream isolatedStorageFileStream =
-                               new IsolatedStorageFileStream(oobFile, System.IO.FileMode.OpenOrCreate, FileAccess.Read, isolatedStorageFile);
-                return isolatedStorageFileStream;
+                return new IsolatedStorageFileStream(oobFile, System.IO.FileMode.OpenOrCreate, FileAccess.Read, isolatedStorageFile);
             }
         }
 
@@ -123,8 +121,7 @@ namespace WordTransitionHelper
                 // case loads from a URI, unless none was ever stored.
                 if (Application.Current.IsRunningOutOfBrowser && !NetworkInterface.GetIsNetworkAvailable())
                 {
-                    Stream stream = LoadFile();
-                    ConfigManager.ReadCompleted(stream);
+                    ConfigManager.ReadCompleted(LoadFile());
                 }
                 else
                 {
@@ -135,8 +132,7 @@ namespace WordTransitionHelper
                         // ResourceZIP parameter can reuse it.
                         if (appSettings.Contains("ResourceURI")) appSettings["ResourceURI"] = e.InitParams["ResourceZIP"];
                         else appSettings.Add("ResourceURI", e.InitParams["ResourceZIP"]);
-                        string finalURL = appSettings["ResourceURI"].ToString();
-                        ConfigManager.LoadZIPResource(finalURL);
+                        ConfigManager.LoadZIPResource(appSettings["ResourceURI"].ToString());
                     }
                     else
                     {
